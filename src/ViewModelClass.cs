@@ -1,0 +1,21 @@
+using UnityEngine;
+using Newtonsoft.Json;
+
+/// <summary>
+/// Has no behaviour, since Start and Update are empty.
+/// </summary>
+public class ViewModelClass : MonoBehaviour
+{
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}
