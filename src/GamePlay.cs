@@ -584,7 +584,7 @@ public class GamePlay : MonoBehaviour {
 
     private IEnumerator ProcessSendWagerDataResponses() {
        // One wager is posted per hand, with the balance after settlement. If the reply does not
-       // parse into a Member, the batch is queued in Game.FailedWagerData.
+       // parse into a Member, the batch is queued in FailedWagerData.
        var wagerData = new List<InsertWager>();
         foreach (var item in player.hands)
         {
@@ -611,7 +611,7 @@ public class GamePlay : MonoBehaviour {
         var memberResult = JsonConvert.DeserializeObject<Member>(data.text);
         if (memberResult == null)
         {
-            Game.FailedWagerData.AddRange(wagerData);
+            FailedWagerData.AddRange(wagerData);
         }
     }
 
@@ -619,7 +619,7 @@ public class GamePlay : MonoBehaviour {
     /// Queued wagers are posted again when this scene object is destroyed.
     /// </summary>
     void OnDestroy() {
-        if (Game.FailedWagerData.Count > 0) {
+        if (FailedWagerData.Count > 0) {
             SendBulkWagerData();
         }
     }
@@ -630,7 +630,7 @@ public class GamePlay : MonoBehaviour {
 
     private IEnumerator ProcessBulkWagerData() {
         var wagerData = new List<InsertWager>();
-        foreach (var item in Game.FailedWagerData)
+        foreach (var item in FailedWagerData)
         {
             wagerData.Add(new InsertWager()
             {

@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Common_Scripts
+{
+    public class Dealer
+    {
+        public Hand hand;
+    }
+}
