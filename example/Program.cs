@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 Engine.sceneLoader = Scenes.Load;
+Screen.height = 600;
 SceneManager.LoadScene(Scenes.BlackJack);
 Scenes.Run(0.05f);
 Console.Write(Engine.Render());

@@ -242,7 +242,7 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int height = 600;
+        public static int height;
     }
 
     /// <summary>Kept in a file in the working directory, so that the next start sees them.</summary>

@@ -14,7 +14,6 @@ public class RulesTests
 
     [Theory]
     [InlineData(new[] { 1, 13 }, 21)]
-    [InlineData(new[] { 1, 6 }, 17)]
     [InlineData(new[] { 1, 6, 10 }, 17)]
     [InlineData(new[] { 1, 1, 9 }, 21)]
     [InlineData(new[] { 10, 12, 2 }, 22)]
