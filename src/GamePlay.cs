@@ -128,6 +128,8 @@ public class GamePlay : MonoBehaviour {
         if (isrebet) {
             IsFromRebet = isrebet;
             OnBetClick(previousBet);
+            // A refused rebet must not leave the flag set for the next chip.
+            IsFromRebet = false;
         }
     }
     public void OnBetClick(int coins)
@@ -243,6 +245,11 @@ public class GamePlay : MonoBehaviour {
             player.hands[player.currentHand].Add(newCard);
             newCard.Ypos = 400;
             newCard.SetCardToDeck(this.PnlPlayer, string.Format("Player{0}Card", player.currentHand), lastCard.Xpos + 40, PositionYPlayerCard);
+            // The actions wait for the callback, so a second tap cannot play the hand twice.
+            btnHit.SetActive(false);
+            btnStand.SetActive(false);
+            btnDouble.SetActive(false);
+            btnSplit.SetActive(false);
             Invoke("OnHitCallBack", 0.5F);
         }
     }
@@ -293,6 +300,10 @@ public class GamePlay : MonoBehaviour {
             newCard.Ypos = 400;
             newCard.SetCardToDeck(this.PnlPlayer, string.Format("Player{0}Card", player.currentHand), lastCard.Xpos + 40, PositionYPlayerCard);          
             hand.Add(newCard);
+            btnHit.SetActive(false);
+            btnStand.SetActive(false);
+            btnDouble.SetActive(false);
+            btnSplit.SetActive(false);
             Invoke("OnDoubleDownCallBack", 1F);
         }
     }
@@ -370,7 +381,7 @@ public class GamePlay : MonoBehaviour {
                 }
             }
             // The hand being played gets one card to replace the card it gave up. The second hand
-            // keeps a single card until play reaches it.
+            // keeps a single card until play reaches it in GoToNextHand.
             var newCard = deckCard.Deal();
             var usercurrentHand = player.hands[player.currentHand];
             var lastCard = usercurrentHand[usercurrentHand.Count-1];
@@ -401,6 +412,8 @@ public class GamePlay : MonoBehaviour {
             player.hands[player.currentHand].SetColorImage(baseColor);
             player.currentHand = player.currentHand + 1;
             player.hands[player.currentHand].SetColorImage(blueColor);
+            // The split hand that play reaches is dealt its second card.
+            OnHitClick();
         }
     }
 
@@ -450,7 +463,9 @@ public class GamePlay : MonoBehaviour {
         btnSplit.SetActive(false);
         btnOk.SetActive(true);
         btnReset.SetActive(true);
-        GameStatus = BlackJackGameState.ROUND_FINISHED;
+        // The round is finished only once OnCalculateCallBack has paid it, so Ok, Rebet and the
+        // chips wait for that.
+        GameStatus = allHandIsBusted ? BlackJackGameState.ROUND_FINISHED : BlackJackGameState.DEALING_TO_DEALER;
         // The round counter is increased even when settlement is still waiting for its callback.
         Game.SpinNo = Game.SpinNo + 1;
         PlayerPrefs.SetInt("SpinNo", Game.SpinNo);
@@ -584,7 +599,7 @@ public class GamePlay : MonoBehaviour {
 
     private IEnumerator ProcessSendWagerDataResponses() {
        // One wager is posted per hand, with the balance after settlement. If the reply does not
-       // parse into a Member, the batch is queued in FailedWagerData.
+       // parse into a Member, such as an error page, the batch is queued in FailedWagerData.
        var wagerData = new List<InsertWager>();
         foreach (var item in player.hands)
         {
@@ -608,7 +623,7 @@ public class GamePlay : MonoBehaviour {
         postHeader.Add("Content-Type", "application/json");
         var data = WWWWithUSerKey.WebRequestWithUserKey(uri, formData, postHeader);
         yield return (data);
-        var memberResult = JsonConvert.DeserializeObject<Member>(data.text);
+        var memberResult = ReadMember(data.text);
         if (memberResult == null)
         {
             FailedWagerData.AddRange(wagerData);
@@ -651,7 +666,19 @@ public class GamePlay : MonoBehaviour {
         postHeader.Add("Content-Type", "application/json");
         var data = WWWWithUSerKey.WebRequestWithUserKey(uri, formData, postHeader);
         yield return (data);
-        JsonConvert.DeserializeObject<Member>(data.text);
+        // Once the server has taken the batch, its wagers leave the queue.
+        if (ReadMember(data.text) != null)
+        {
+            FailedWagerData.RemoveAll(x => wagerData.Any(y => y.Id == x.Id));
+        }
+    }
+
+    private static Member ReadMember(string text) {
+        try {
+            return JsonConvert.DeserializeObject<Member>(text);
+        } catch (JsonException) {
+            return null;
+        }
     }
 
     private void AddImageCoins()

@@ -91,6 +91,7 @@ public class TutorialScriptMenuLobby : MonoBehaviour
     {
         if (!enableTouch)
             return;
+        enableTouch = false;
         instructionIndex++;
         ChangeInstruction();
        

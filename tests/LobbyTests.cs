@@ -33,21 +33,21 @@ public class LobbyTests
         Assert.Equal(0, tour.instructionIndex);
 
         Scenes.Run(1);
-        Tap(0.2f);
+        Tap(3);
         Assert.Equal(1, tour.instructionIndex);
         Assert.True(tour.lineBack.activeSelf);
-        Tap(0.2f);
+        Tap(3);
         Assert.True(tour.lineBalance.activeSelf);
         Assert.False(tour.lineBack.activeSelf);
 
         while (tour.instructionIndex < 9)
-            Tap(0.2f);
+            Tap(3);
         Assert.Equal("Selesai", tour.LanjutBtn.text);
         Assert.True(tour.btnSelesai.activeSelf);
         Assert.False(tour.btnLanjut.activeSelf);
         Assert.Equal(0, PlayerPrefs.GetInt(PreferenceNames.InstructgameLobby));
 
-        Tap(0.2f);
+        Tap(3);
         Assert.Equal(1, PlayerPrefs.GetInt(PreferenceNames.InstructgameLobby));
         Assert.False(tour.gameObject);
     }

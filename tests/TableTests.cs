@@ -41,8 +41,8 @@ public class TableTests
         }
     }
 
-    /// <summary>Answers one post at the listener's address and returns its body.</summary>
-    static Task<string> Receive()
+    /// <summary>Answers one post at the listener's address with the reply and returns its body.</summary>
+    static Task<string> Receive(string reply = "{\"id\":\"\"}")
     {
         var listener = new HttpListener();
         listener.Prefixes.Add(Listener);
@@ -51,7 +51,7 @@ public class TableTests
         {
             var context = listener.GetContext();
             var body = new StreamReader(context.Request.InputStream).ReadToEnd();
-            context.Response.OutputStream.Write(Encoding.UTF8.GetBytes("{\"id\":\"\"}"));
+            context.Response.OutputStream.Write(Encoding.UTF8.GetBytes(reply));
             context.Response.Close();
             listener.Close();
             return body;
@@ -150,6 +150,27 @@ public class TableTests
     }
 
     [Fact]
+    public void TapsWhileACallbackIsPendingNeitherSettleTwiceNorCutTheSettlementShort()
+    {
+        var table = Open(1);
+        Play("bet 100", "deal");
+        Scenes.Command("hit");
+        Scenes.Command("stand");
+        Scenes.Run(3);
+        Assert.Equal("Anda Kalah !!", table.txtResult.text.Trim());
+        Assert.Equal(1, Game.SpinNo);
+
+        table = Open(12);
+        Play("bet 100", "deal", "hit");
+        foreach (var command in new[] { "stand", "ok", "rebet", "bet 50" })
+            Scenes.Command(command);
+        Scenes.Run(3);
+        Assert.Equal("Anda Menang 200 coins", table.txtResult.text.Trim());
+        // 900 saved after the lost round, less the stake of 100, plus the win of 200.
+        Assert.Equal("1000", table.txtBalance.text);
+    }
+
+    [Fact]
     public void DoubleDoublesTheStakeTakesOneCardAndSettles()
     {
         var table = Open(6);
@@ -166,7 +187,7 @@ public class TableTests
     internal static GamePlay PlaySplitRound()
     {
         var table = Open(8);
-        Play("bet 100", "deal", "split", "stand", "hit", "stand");
+        Play("bet 100", "deal", "split", "stand", "stand");
         return table;
     }
 
@@ -229,6 +250,22 @@ public class TableTests
         var body = Receive();
         Engine.Clear();
         Assert.Equal(100, (int)JArray.Parse(await body)[0]["BetAmount"]);
+    }
+
+    [Fact]
+    public async Task AnErrorPageQueuesTheBatchAndAConfirmedResendTakesItOut()
+    {
+        var table = Open(50);
+        var reply = Receive("<html>Server Error</html>");
+        Play("bet 100", "deal", "stand");
+        await reply;
+        Assert.Single(GamePlay.FailedWagerData);
+
+        var body = Receive();
+        table.SendBulkWagerData();
+        await body;
+        Scenes.Run(0.05f);
+        Assert.Empty(GamePlay.FailedWagerData);
     }
 
     [Fact]
