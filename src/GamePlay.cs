@@ -185,8 +185,8 @@ public class GamePlay : MonoBehaviour {
     public void OnDealClick() {
         ClearPanelResultText();
         if (GameStatus == BlackJackGameState.PLAYER_PLACING_BET) {
-            var card1 = deckCard.Deal(); // palyer card 1
-            var card2 = deckCard.Deal(); // palyer card 2
+            var card1 = deckCard.Deal(); // player card 1
+            var card2 = deckCard.Deal(); // player card 2
             var card3 = deckCard.Deal(); // banker card 1
             var card4 = deckCard.Deal(); // banker card 2
            
@@ -394,9 +394,9 @@ public class GamePlay : MonoBehaviour {
         }
     }
 
-    private void RevealHIddenCard() {
-        var invisiableCards = dealer.hand.Where(x => x.IsConcealed).ToList();
-        foreach(var card in invisiableCards)
+    private void RevealHiddenCard() {
+        var concealedCards = dealer.hand.Where(x => x.IsConcealed).ToList();
+        foreach(var card in concealedCards)
         {
             card.ShowConcealCard();
         }
@@ -406,7 +406,7 @@ public class GamePlay : MonoBehaviour {
         // The dealer's hidden card is shown and results are settled only after the last hand has
         // finished.
         if (player.currentHand == (player.hands.Count - 1)) {
-            RevealHIddenCard();
+            RevealHiddenCard();
             CalculateTheResult();
         } else {
             player.hands[player.currentHand].SetColorImage(baseColor);
@@ -442,10 +442,10 @@ public class GamePlay : MonoBehaviour {
             while (dealer.hand.GetBestValue() < 17 && usersValidHand.Any(x => x > dealer.hand.GetBestValue()))
             {
                 var newCard = deckCard.Deal();
-                var lastCar = dealer.hand[dealer.hand.Count - 1];
+                var lastCard = dealer.hand[dealer.hand.Count - 1];
                 dealer.hand.Add(newCard);
                 newCard.Ypos = 200;
-                newCard.SetCardToDeck(this.PnlDealer, "dealerCard3", lastCar.Xpos + 40, positionYBankerCard, false, 0.3F);
+                newCard.SetCardToDeck(this.PnlDealer, "dealerCard3", lastCard.Xpos + 40, positionYBankerCard, false, 0.3F);
                 counter++;
             }
             // Settlement waits half a second per dealer card, so the drawn cards show before the
@@ -473,21 +473,21 @@ public class GamePlay : MonoBehaviour {
 
     private void OnCalculateCallBack() {    
         dealer.hand.UpdateCardValue();
-        var resultTxT = String.Empty;
+        var resultText = String.Empty;
         int counter = 1;
         var allHandCount = player.hands.Count;
         foreach (var hand in player.hands) {
             hand.UpdateCardValue();
             if (allHandCount > 1)
             {
-                resultTxT = resultTxT + "kartu " + counter.ToString() + " ";
+                resultText = resultText + "kartu " + counter.ToString() + " ";
             }
             // Busting loses even when the dealer has also bust, so this check must stay ahead of
             // the dealer-bust branch.
             if (hand.GetBestValue() > 21) {
                 hand.status = WagerStatus.lose;
                 hand.WinAmount = 0;              
-                resultTxT = resultTxT + "Bankir Menang!";
+                resultText = resultText + "Bankir Menang!";
 
             } else if (dealer.hand.GetBestValue() > 21) {
                 // A win pays back twice the hand's stake, for example 50 returns 100. A 21 pays
@@ -495,9 +495,9 @@ public class GamePlay : MonoBehaviour {
                 hand.WinAmount = 2 * hand.BetAmount;
                 hand.status = WagerStatus.win;
                 if (hand.GetBestValue() == 21) {
-                    resultTxT = resultTxT + string.Format("Anda Menang {0} coins !! BlackJack!", hand.WinAmount );
+                    resultText = resultText + string.Format("Anda Menang {0} coins !! BlackJack!", hand.WinAmount );
                 } else {
-                    resultTxT = resultTxT + "Anda Menang " + hand.WinAmount.ToString() + " coin";
+                    resultText = resultText + "Anda Menang " + hand.WinAmount.ToString() + " coin";
                 }
                
                 totalBalance += hand.WinAmount;
@@ -505,9 +505,9 @@ public class GamePlay : MonoBehaviour {
                 hand.WinAmount = 2 * hand.BetAmount;
                 hand.status = WagerStatus.win;
                 if (hand.GetBestValue() == 21) {
-                    resultTxT = resultTxT + string.Format("Anda Menang {0} coins !! BlackJack!", hand.WinAmount);
+                    resultText = resultText + string.Format("Anda Menang {0} coins !! BlackJack!", hand.WinAmount);
                 } else {
-                    resultTxT = resultTxT + "Anda Menang " + hand.WinAmount.ToString() + " coins";
+                    resultText = resultText + "Anda Menang " + hand.WinAmount.ToString() + " coins";
                 }
                 totalBalance += hand.WinAmount;
             } else if (hand.GetBestValue() == dealer.hand.GetBestValue()) {
@@ -515,25 +515,25 @@ public class GamePlay : MonoBehaviour {
                 totalBalance = totalBalance + hand.BetAmount;
                 hand.status = WagerStatus.pending;
                 hand.WinAmount = 0;
-                resultTxT = resultTxT + "Permainan Seri.";
+                resultText = resultText + "Permainan Seri.";
             } else if (hand.GetBestValue() < dealer.hand.GetBestValue()) {
                 hand.WinAmount = 0;
                 hand.status = WagerStatus.lose;
                 if (dealer.hand.GetBestValue() == 21) {
-                    resultTxT = resultTxT + "Bankir Menang!! Blackjack!";
+                    resultText = resultText + "Bankir Menang!! Blackjack!";
                 } else {
-                    resultTxT = resultTxT + "Bankir Menang!";
+                    resultText = resultText + "Bankir Menang!";
                 }
             } else {
                 hand.WinAmount = 0;
                 hand.status = WagerStatus.lose;
             }
-            resultTxT = resultTxT + System.Environment.NewLine;
+            resultText = resultText + System.Environment.NewLine;
             counter++;
         }
-        if (!string.IsNullOrEmpty(resultTxT))
+        if (!string.IsNullOrEmpty(resultText))
         {
-            SetPanelResultText(resultTxT);
+            SetPanelResultText(resultText);
             GameStatus = BlackJackGameState.ROUND_FINISHED;
         }
         txtBalance.text = totalBalance.ToString();
@@ -572,10 +572,10 @@ public class GamePlay : MonoBehaviour {
         backgroundResult.color = transparent;
         txtResult.text = string.Empty;
     }
-    private void SetPanelResultText(string messsage)
+    private void SetPanelResultText(string message)
     {
         backgroundResult.color = GreenColor;
-        txtResult.text = messsage;
+        txtResult.text = message;
     }
 
     private bool CheckCurrentCanSplit() {
