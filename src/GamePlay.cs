@@ -105,9 +105,6 @@ public class GamePlay : MonoBehaviour {
         player = new Player();
         deckCard = new Deck();
         dealer = new Dealer();
-        // PreviousTotalBet is read before the reset so the rebet below uses the stake of the round
-        // that just ended.
-        var previousBet = PreviousTotalBet;
         // Any stake still on the table goes back to the balance, so leaving the betting phase
         // through Ok never loses coins. After a finished round totalBet is already 0 and nothing
         // is added.
@@ -127,7 +124,7 @@ public class GamePlay : MonoBehaviour {
         // drawing a coin stack for it.
         if (isrebet) {
             IsFromRebet = isrebet;
-            OnBetClick(previousBet);
+            OnBetClick(PreviousTotalBet);
             // A refused rebet must not leave the flag set for the next chip.
             IsFromRebet = false;
         }
@@ -149,7 +146,7 @@ public class GamePlay : MonoBehaviour {
             if ((totalBalance - coins) >= 0)
             {
                 totalBalance = totalBalance - coins;
-                totalBet = totalBet + (coins);
+                totalBet = totalBet + coins;
                 txtBetInput.text = totalBet.ToString();
                 txtBalance.text = totalBalance.ToString();
                 GameStatus = BlackJackGameState.PLAYER_PLACING_BET;
@@ -434,8 +431,7 @@ public class GamePlay : MonoBehaviour {
         }
         else
         {
-            List<int> usersValidHand = new List<int>();
-            usersValidHand = player.hands.Where(x => x.GetBestValue() <= 21).Select(x =>  x.GetBestValue()).ToList();
+            List<int> usersValidHand = player.hands.Where(x => x.GetBestValue() <= 21).Select(x =>  x.GetBestValue()).ToList();
             int counter = 1;
             // The dealer draws below 17 only while some hand that has not bust still beats the
             // dealer's total. This way the dealer never draws when it has already won.
@@ -450,7 +446,7 @@ public class GamePlay : MonoBehaviour {
             }
             // Settlement waits half a second per dealer card, so the drawn cards show before the
             // results.
-            Invoke("OnCalculateCallBack", (0.5f * counter));
+            Invoke("OnCalculateCallBack", 0.5f * counter);
         }
         // The stake shown is cleared at once, but payouts are made later in OnCalculateCallBack
         // using each hand's BetAmount.
@@ -582,7 +578,7 @@ public class GamePlay : MonoBehaviour {
         btnSplit.SetActive(false);
         var hand = player.hands[player.currentHand];
         // A split needs exactly two cards with the same getValue.
-        if (hand.Count > 0 && hand.Count == 2 && hand[0].getValue() == hand[1].getValue())
+        if (hand.Count == 2 && hand[0].getValue() == hand[1].getValue())
         {
             btnSplit.SetActive(true);
             return true;
@@ -622,9 +618,8 @@ public class GamePlay : MonoBehaviour {
         var postHeader = new Dictionary<string, string>();
         postHeader.Add("Content-Type", "application/json");
         var data = WWWWithUSerKey.WebRequestWithUserKey(uri, formData, postHeader);
-        yield return (data);
-        var memberResult = ReadMember(data.text);
-        if (memberResult == null)
+        yield return data;
+        if (ReadMember(data.text) == null)
         {
             FailedWagerData.AddRange(wagerData);
         }
@@ -665,7 +660,7 @@ public class GamePlay : MonoBehaviour {
         var postHeader = new Dictionary<string, string>();
         postHeader.Add("Content-Type", "application/json");
         var data = WWWWithUSerKey.WebRequestWithUserKey(uri, formData, postHeader);
-        yield return (data);
+        yield return data;
         // Once the server has taken the batch, its wagers leave the queue.
         if (ReadMember(data.text) != null)
         {
